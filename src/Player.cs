@@ -215,6 +215,7 @@ public class Player : MonoBehaviour
             // check.
             if (other.gameObject.tag == "Oven" && holding_what == EMPTY && !other.GetComponent<Object>().not_ready)
             {
+                open_oven = true;
                 object_in_use = other.gameObject;
                 other.GetComponent<Object>().Interact();
                 other.GetComponent<Object>().OpenAnimationTrue();
@@ -308,6 +309,7 @@ public class Player : MonoBehaviour
         }
         else if (open_oven)
         {
+            open_oven = false;
             animator.SetBool("OvenTransition", false);
         }
         else
