@@ -282,6 +282,7 @@ public class Player : MonoBehaviour
     {
         //Wait for animation then run below
         //pick up sound effect
+        can_move = false; // no walking while the animation plays
         if (washing_dishes)
         {
             animator.SetBool("Washing", true);
@@ -300,7 +301,6 @@ public class Player : MonoBehaviour
 
         // The sound and the flag reset wait until the animation delay has passed.
         gameObject.GetComponent<AudioSource>().Play();
-        can_move = false;
         can_move = true;
         if (washing_dishes)
         {
